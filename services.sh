@@ -2,7 +2,7 @@
 # Installs what is missing (Debian packages, as root) and starts the stand-in hosts. Running it twice is harmless.
 set -euo pipefail
 cd "$(dirname "$0")"
-packages="mono-complete mono-fastcgi-server4 nginx-light openssl mariadb-server"
+packages="mono-complete mono-fastcgi-server4 nginx-light openssl mariadb-server slapd python3-aiosmtpd"
 missing=$(for p in $packages; do dpkg -s "$p" >/dev/null 2>&1 || echo "$p"; done)
 if [ -n "$missing" ]; then
   apt-get update -qq
@@ -23,4 +23,16 @@ fi
 if ! mariadb --no-defaults -uroot --socket=$state/mysqld.sock -e 'USE BitDB' 2>/dev/null; then
   mariadb --no-defaults -uroot --socket=$state/mysqld.sock -e 'CREATE DATABASE BitDB'
   cat 004_MicrosoftSOLVIRENBitlockerRecove/sql/BitDBSQL.sql stubs/sample-records.sql | mariadb --no-defaults -uroot --socket=$state/mysqld.sock BitDB
+fi
+
+# Active Directory stand-in: slapd on localhost:389 with the schema and sample users of stubs/ldap.
+if [ ! -d $state/ldap ]; then
+  mkdir -p $state/ldap
+  slapadd -f stubs/ldap/slapd.conf -l stubs/ldap/users.ldif
+fi
+[ -f $state/slapd.pid ] && kill -0 "$(cat $state/slapd.pid)" 2>/dev/null || slapd -f stubs/ldap/slapd.conf -h ldap://localhost/
+
+# SMTP server stand-in: aiosmtpd on localhost:2525, each mail a file in the Maildir /var/tmp/bitlocker/mail.
+if ! pgrep -f "aiosmtpd -n -l localhost:2525" >/dev/null; then
+  (/usr/bin/python3 -m aiosmtpd -n -l localhost:2525 -c aiosmtpd.handlers.Mailbox $state/mail >$state/smtp.log 2>&1 &)
 fi

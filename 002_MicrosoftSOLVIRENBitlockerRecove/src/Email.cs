@@ -86,7 +86,7 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.BL
                 {
                     // Host and port come from the application's mail settings.
                     SmtpClient SMTPServer = new SmtpClient();
-                    SMTPServer.UseDefaultCredentials = true;
+                    SMTPServer.Credentials = System.Net.CredentialCache.DefaultNetworkCredentials;
                     SMTPServer.Send(mmMessage);
                 }
                 catch (Exception ex)
