@@ -8,6 +8,7 @@ using Xunit;
 namespace BitLockerRecovery.Tests
 {
     // Through the BL against the slapd and aiosmtpd that services.sh started, with the sample users of stubs/ldap.
+    [Collection("mail")]
     public class DirectoryMailTests
     {
         public const string Mailbox = "/var/tmp/bitlocker/mail/new";

@@ -10,6 +10,11 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.BL
         private string _subject;
         private string _email;
 
+        public WindowAuthIdentity(string subject)
+        {
+            _subject = subject;
+        }
+
         public string AuthenticationType
         {
             // Identity is always reported as authenticated. Name and Subject both return _subject.

@@ -66,7 +66,7 @@ namespace BitLockerRecoveryWeb
                         hdKeyPackage.Text = strKeyPackage;
 
                         string strTPMHash = enc.GetString(UserInfo.TPMHash);
-                        if (UserInfo.TPMFound == true && !strTPMHash.StartsWith("\0\0\0\0\0"))
+                        if (UserInfo.TPMFound == true && !strTPMHash.StartsWith("\0\0\0\0\0", StringComparison.Ordinal))
                         {
                             hdTPMHash.Text = Microsoft.SOLVIREN.BitlockerRecovery.BL.Encryption.DecryptBitlocker(UserInfo.TPMHash);
                             btnTPMHash.Enabled = true;
@@ -153,6 +153,9 @@ namespace BitLockerRecoveryWeb
                 Response.ContentType = "application/x-download";
                 Response.AppendHeader("Content-Disposition", "attachment; filename=" + FileName);
                 Response.Write(FileContent);
+                // The file is sent and the rest suppressed, so no page follows it where End does not stop the page.
+                Response.Flush();
+                Response.SuppressContent = true;
                 Response.End();
             }
             catch (Exception ex)
