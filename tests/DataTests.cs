@@ -11,6 +11,7 @@ using Xunit;
 namespace BitLockerRecovery.Tests
 {
     // Through the DL and BL against the MariaDB that services.sh started, with the sample records of stubs/.
+    [Collection("database")]
     public class DataTests
     {
         public const string KeyWithTPM = "7F1A9C0E-1111-4A2B-8C3D-000000000001";

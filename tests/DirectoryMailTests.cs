@@ -8,7 +8,7 @@ using Xunit;
 namespace BitLockerRecovery.Tests
 {
     // Through the BL against the slapd and aiosmtpd that services.sh started, with the sample users of stubs/ldap.
-    [Collection("mail")]
+    [Collection("database")]
     public class DirectoryMailTests
     {
         public const string Mailbox = "/var/tmp/bitlocker/mail/new";

@@ -8,8 +8,8 @@ using Xunit;
 
 namespace BitLockerRecovery.Tests
 {
-    // The self-service pages over HTTPS, signed in as the sample user user1. Mail counts run in one collection.
-    [Collection("mail")]
+    // The self-service pages over HTTPS, signed in as the sample user user1. Tests that share rows or mail run in one collection.
+    [Collection("database")]
     public class SelfServiceTests
     {
         private static SiteClient Accepted()

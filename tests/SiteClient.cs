@@ -35,14 +35,24 @@ namespace BitLockerRecovery.Tests
             return Read(_client.GetAsync(Url + path).Result);
         }
 
+        // A submit button posts its name; a button or link that runs __doPostBack posts its target and argument.
         public string Click(string button, params string[] idsAndValues)
         {
-            List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>();
+            Dictionary<string, string> form = new Dictionary<string, string>();
             foreach (Match hidden in Regex.Matches(Page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
-                form.Add(new KeyValuePair<string, string>(hidden.Groups[1].Value, WebUtility.HtmlDecode(hidden.Groups[2].Value)));
-            form.Add(new KeyValuePair<string, string>(Regex.Match(Page, "name=\"([^\"]+)\" value=\"" + Regex.Escape(button) + "\"").Groups[1].Value, button));
+                form[hidden.Groups[1].Value] = WebUtility.HtmlDecode(hidden.Groups[2].Value);
+            string caption = Regex.Escape(button), postBack = "__doPostBack\\(&#39;(?<t>[^&]+)&#39;,&#39;(?<a>[^&]*)&#39;\\)";
+            Match submit = Regex.Match(Page, "type=\"submit\" name=\"([^\"]+)\" value=\"" + caption + "\"");
+            if (submit.Success)
+                form[submit.Groups[1].Value] = button;
+            else
+            {
+                Match target = Regex.Match(Page, "value=\"" + caption + "\" onclick=\"(javascript:)?" + postBack + "|" + postBack + "\">" + caption + "<");
+                form["__EVENTTARGET"] = target.Groups["t"].Value;
+                form["__EVENTARGUMENT"] = target.Groups["a"].Value;
+            }
             for (int i = 0; i < idsAndValues.Length; i += 2)
-                form.Add(new KeyValuePair<string, string>(Regex.Match(Page, "name=\"([^\"]*\\$" + idsAndValues[i] + ")\"").Groups[1].Value, idsAndValues[i + 1]));
+                form[Regex.Match(Page, "name=\"([^\"]*\\$" + idsAndValues[i] + ")\"").Groups[1].Value] = idsAndValues[i + 1];
             return Read(_client.PostAsync(Location, new FormUrlEncodedContent(form)).Result);
         }
 

@@ -124,7 +124,7 @@ namespace BitLockerRecoveryWeb
             try
             {
                 string TPM = CommonBL.GenerateTPMXML(hdTPMHash.Text, lblMachineName.Text, lblUser.Text);
-                DownloadFile(filename, TPM);
+                DownloadFile(Response, filename, TPM);
             }
             catch (Exception ex)
             {
@@ -137,7 +137,7 @@ namespace BitLockerRecoveryWeb
             string filename = lblRecoveryGUID.Text + System.Configuration.ConfigurationSettings.AppSettings["KeyPackageFileName"];
             try
             {
-                DownloadFile(filename, hdKeyPackage.Text);
+                DownloadFile(Response, filename, hdKeyPackage.Text);
             }
             catch (Exception ex)
             {
@@ -146,17 +146,18 @@ namespace BitLockerRecoveryWeb
             }
         }
 
-        protected void DownloadFile(string FileName, string FileContent)
+        public static void DownloadFile(HttpResponse Response, string FileName, string FileContent)
         {
             try
             {
                 Response.ContentType = "application/x-download";
                 Response.AppendHeader("Content-Disposition", "attachment; filename=" + FileName);
                 Response.Write(FileContent);
-                // The file is sent and the rest suppressed, so no page follows it where End does not stop the page.
+                // The file is sent and the page after it suppressed. Response.End would abort the thread, and the
+                // callers' catch blocks would log that abort as an error on every download.
                 Response.Flush();
                 Response.SuppressContent = true;
-                Response.End();
+                HttpContext.Current.ApplicationInstance.CompleteRequest();
             }
             catch (Exception ex)
             {

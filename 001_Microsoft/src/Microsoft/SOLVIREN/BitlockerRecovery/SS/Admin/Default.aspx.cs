@@ -89,12 +89,34 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.SS.Admin
         }
         protected void btnDownloadKeyPackage_OnClick(object sender, EventArgs e)
         {
-
+            // The row's values come from the grid's data keys.
+            DataKey row = Results.DataKeys[((GridViewRow)((Control)sender).NamingContainer).RowIndex];
+            string filename = row["RecoveryGUID"] + System.Configuration.ConfigurationSettings.AppSettings["KeyPackageFileName"];
+            try
+            {
+                BitLockerRecoveryWeb.SelfService.DownloadFile(Response, filename, new System.Text.ASCIIEncoding().GetString((byte[])row["KeyPackage"]));
+            }
+            catch (Exception ex)
+            {
+                lblMessage.Text = "An error has occurred.  It has been logged for follow-up by the system administrator.";
+                LogErrorsBL.InsertErrorLog(Request.Path.ToString(), "Error downloading KeyPackage:" + Request.RawUrl + ": " + ex.Message);
+            }
         }
 
         protected void btnDownloadTPM_OnClick(object sender, EventArgs e)
         {
-
+            DataKey row = Results.DataKeys[((GridViewRow)((Control)sender).NamingContainer).RowIndex];
+            string filename = row["MachineName"] + System.Configuration.ConfigurationSettings.AppSettings["TPMHashFileName"];
+            try
+            {
+                string TPM = CommonBL.GenerateTPMXML(Encryption.DecryptBitlocker((byte[])row["TPMHash"]), row["MachineName"].ToString(), row["Owner"].ToString());
+                BitLockerRecoveryWeb.SelfService.DownloadFile(Response, filename, TPM);
+            }
+            catch (Exception ex)
+            {
+                lblMessage.Text = "An error has occurred.  It has been logged for follow-up by the system administrator.";
+                LogErrorsBL.InsertErrorLog(Request.Path.ToString(), Request.RawUrl + ": " + ex.Message);
+            }
         }
         protected void btnBack_OnClick(object sender, EventArgs e)
         {
