@@ -22,9 +22,7 @@ namespace BitLockerRecovery.Tests
         [Fact]
         public void AdminMasterLetsAdministratorsInAndSendsOthersToDefault()
         {
-            SiteClient user = new SiteClient("user1");
-            user.Get("Agreement.aspx");
-            user.Click("I Accept");
+            SiteClient user = SelfServiceTests.Accepted();
             foreach (string page in new[] { "Admin/Default.aspx", "Admin/Configure.aspx", "Admin/Reports.aspx" })
             {
                 user.Get(page);
@@ -82,10 +80,7 @@ namespace BitLockerRecovery.Tests
             try
             {
                 admin.Click("Save", "txtSubject", subject, "txtMessage", "<p>{Requestor} asked for {MachineName}</p>");
-                SiteClient user = new SiteClient("user1");
-                user.Get("Agreement.aspx");
-                user.Click("I Accept");
-                user.Click("Submit", "RecoveryGUID", DataTests.KeyWithTPM);
+                SelfServiceTests.Accepted().Click("Submit", "RecoveryGUID", DataTests.KeyWithTPM);
                 // The manager and the owner each get the "Manager" template.
                 Assert.Equal(2, DirectoryMailTests.MailsWith("Subject: " + subject).Count(m => m.Contains("user1 asked for MACHINE1")));
             }

@@ -16,6 +16,18 @@ namespace BitLockerRecovery.Tests
     {
         public const string KeyWithTPM = "7F1A9C0E-1111-4A2B-8C3D-000000000001";
 
+        public static long Logs(string eventType, string description)
+        {
+            using (MySqlConnection connection = new MySqlConnection(ConfigurationManager.ConnectionStrings["BitDBSQL"].ConnectionString))
+            {
+                connection.Open();
+                MySqlCommand count = new MySqlCommand("SELECT COUNT(*) FROM Logs WHERE EventType = @e AND Description = @d", connection);
+                count.Parameters.AddWithValue("@e", eventType);
+                count.Parameters.AddWithValue("@d", description);
+                return Convert.ToInt64(count.ExecuteScalar());
+            }
+        }
+
         [Fact]
         public void FAQIsInsertedUpdatedAndDeleted()
         {
@@ -93,13 +105,7 @@ namespace BitLockerRecovery.Tests
         {
             string description = "test " + Guid.NewGuid();
             LogErrorsBL.InsertErrorLog("DataTests", description);
-            using (MySqlConnection connection = new MySqlConnection(ConfigurationManager.ConnectionStrings["BitDBSQL"].ConnectionString))
-            {
-                connection.Open();
-                MySqlCommand count = new MySqlCommand("SELECT COUNT(*) FROM Logs WHERE EventType = 'DataTests' AND Description = @d", connection);
-                count.Parameters.AddWithValue("@d", description);
-                Assert.Equal(1L, Convert.ToInt64(count.ExecuteScalar()));
-            }
+            Assert.Equal(1L, Logs("DataTests", description));
         }
     }
 }

@@ -1,9 +1,7 @@
 using System;
-using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Xml;
-using MySqlConnector;
 using Xunit;
 
 namespace BitLockerRecovery.Tests
@@ -12,7 +10,7 @@ namespace BitLockerRecovery.Tests
     [Collection("database")]
     public class SelfServiceTests
     {
-        private static SiteClient Accepted()
+        public static SiteClient Accepted()
         {
             SiteClient site = new SiteClient("user1");
             site.Get("Agreement.aspx");
@@ -23,17 +21,6 @@ namespace BitLockerRecovery.Tests
         private static int MailsTo(string alias)
         {
             return Directory.GetFiles(DirectoryMailTests.Mailbox).Count(f => File.ReadAllText(f).Contains("\nTo: " + alias + "@localhost"));
-        }
-
-        private static long Logs(string description)
-        {
-            using (MySqlConnection connection = new MySqlConnection(ConfigurationManager.ConnectionStrings["BitDBSQL"].ConnectionString))
-            {
-                connection.Open();
-                MySqlCommand count = new MySqlCommand("SELECT COUNT(*) FROM Logs WHERE Description = @d", connection);
-                count.Parameters.AddWithValue("@d", description);
-                return Convert.ToInt64(count.ExecuteScalar());
-            }
         }
 
         [Fact]
@@ -70,11 +57,11 @@ namespace BitLockerRecovery.Tests
             Assert.Contains("No records found", site.Page);
 
             string bypass = "user1: Client-side validation has been bypassed but server-side validation failed.";
-            long logged = Logs(bypass);
+            long logged = DataTests.Logs("/Default.aspx", bypass);
             site.Click("Submit", "RecoveryGUID", "");
             Assert.Contains("An error has occurred.", site.Page);
             Assert.DoesNotContain("Recovery password:", site.Page);
-            Assert.Equal(logged + 1, Logs(bypass));
+            Assert.Equal(logged + 1, DataTests.Logs("/Default.aspx", bypass));
         }
 
         [Fact]

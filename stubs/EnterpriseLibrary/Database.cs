@@ -65,9 +65,8 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data
         {
             DataSet dataSet = new DataSet();
             using (DbDataAdapter adapter = _factory.CreateDataAdapter())
-            using (command.Connection = _factory.CreateConnection())
+            using (Open(command))
             {
-                command.Connection.ConnectionString = _connectionString;
                 adapter.SelectCommand = command;
                 adapter.Fill(dataSet);
             }
