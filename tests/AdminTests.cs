@@ -22,6 +22,7 @@ namespace BitLockerRecovery.Tests
         [Fact]
         public void AdminMasterLetsAdministratorsInAndSendsOthersToDefault()
         {
+            // user1 is in "Former BitLocker Recovery Admins", whose name holds the admin group's.
             SiteClient user = SelfServiceTests.Accepted();
             foreach (string page in new[] { "Admin/Default.aspx", "Admin/Configure.aspx", "Admin/Reports.aspx" })
             {

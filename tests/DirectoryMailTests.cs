@@ -31,7 +31,9 @@ namespace BitLockerRecovery.Tests
         [Fact]
         public void SearchGUIDGivesTheManagerOfRequestedFor()
         {
+            // owner1's manager has a DN with "\," and parentheses; mgr2 has no manager.
             Assert.Equal("mgr2", CommonBL.SearchGUID(DataTests.KeyWithTPM, "localhost\\user1", "localhost\\owner1", 1).UserMngrAlias);
+            Assert.Equal("", CommonBL.SearchGUID(DataTests.KeyWithTPM, "localhost\\user1", "localhost\\mgr2", 1).UserMngrAlias);
         }
 
         [Fact]

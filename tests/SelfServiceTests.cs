@@ -84,7 +84,9 @@ namespace BitLockerRecovery.Tests
         [Fact]
         public void FAQListsTheQuestions()
         {
-            Assert.Contains("Where do I find the recovery key ID?", new SiteClient("user1").Get("FAQ.aspx"));
+            // mgr2 has no manager in the directory, which the page's role lookup reads too.
+            foreach (string alias in new[] { "user1", "mgr2" })
+                Assert.Contains("Where do I find the recovery key ID?", new SiteClient(alias).Get("FAQ.aspx"));
         }
     }
 }

@@ -36,10 +36,10 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.BL
             //get the users manager DN
             UserDN = ADLookup(UserDomain, Filter, "manager");
             //then get the alias for the manager
-            inputCDE.UserMngrAlias = ADLookup(UserDomain, "distinguishedName=" + UserDN, "mailNickname");
+            // The DN is escaped like the alias, since DNs such as "CN=Doe\, John (Sales),..." hold '\' and
+            // parentheses. Without a manager there is no one to look up, and the alias is empty.
+            inputCDE.UserMngrAlias = UserDN == null ? "" : ADLookup(UserDomain, "distinguishedName=" + EscapeLdapFilterValue(UserDN), "mailNickname");
 
-            // If no manager is found, UserDN is null and the second filter becomes
-            // "distinguishedName=", so UserMngrAlias depends on what that search returns.
             return inputCDE;
         }
 
@@ -73,15 +73,15 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.BL
             outputCDE.MemberOf = ADLookupAry(UserDomain, Filter, "memberOf");
             //first get the users manager DN
             string UserDN = ADLookup(UserDomain, Filter, "manager");
-            //then get the alias for the manager
-            outputCDE.UserMngrAlias = ADLookup(UserDomain, "distinguishedName=" + UserDN, "mailNickname");
+            //then get the alias for the manager, empty for a user without one (see SearchGUID)
+            outputCDE.UserMngrAlias = UserDN == null ? "" : ADLookup(UserDomain, "distinguishedName=" + EscapeLdapFilterValue(UserDN), "mailNickname");
 
             return outputCDE;
         }
 
         /// <summary>
-        /// Returns only the first value of ADProperty, or null when no entry matches. A matching
-        /// entry must carry the property, or the indexing below throws.
+        /// Returns only the first value of ADProperty, or null when no entry matches or the matching
+        /// entry does not carry the property.
         /// </summary>
         public static string ADLookup(string Domain, string Filter, string ADProperty)
         {
@@ -104,7 +104,7 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.BL
             SearchResult results = deSearch.FindOne();
 
             //populate user struct
-            if (results != null)
+            if (results != null && results.Properties.Contains(ADProperty))
             {
                 // A multi-valued attribute is reduced to its first value.
                 UserDomainAlias = results.Properties[ADProperty][0].ToString();
@@ -152,7 +152,11 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.BL
                 // A single value without '=' discards the whole list and returns null, not a
                 // partial list.
                 if (-1 == CNStart)  //if "=" can't be found, fail out
+                {
+                    deSearch.Dispose();
+                    searchDE.Close();
                     return null;
+                }
                 else
                 {
                     ListHolder.Append(RawADString.Substring(CNStart + 1, (CNEnd - CNStart - 1)));
@@ -208,9 +212,9 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.BL
             //Get user AD object
             outputCDE = GetUserADData(UserAlias);
 
-            // Contains is a substring test on the '|'-joined list, so a group name that appears
-            // inside a longer name also matches. A null MemberOf throws here.
-            if (outputCDE.MemberOf.Contains(AppRoleGroup))  //find the AD group name in the AD group list
+            // Split gives each group name whole, so a name that only appears inside a longer one
+            // does not match. A null MemberOf throws here.
+            if (Array.IndexOf(outputCDE.MemberOf.Split('|'), AppRoleGroup) >= 0)  //find the AD group name in the AD group list
                 AuthRole = RoleID;     //if group was found, role authorization passed
             else
                 AuthRole = 1;         //if group was not found, service lowest AuthRole

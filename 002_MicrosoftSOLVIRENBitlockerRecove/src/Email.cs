@@ -85,15 +85,22 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.BL
                 try
                 {
                     // Host and port come from the application's mail settings.
-                    SmtpClient SMTPServer = new SmtpClient();
-                    SMTPServer.Credentials = System.Net.CredentialCache.DefaultNetworkCredentials;
-                    SMTPServer.Send(mmMessage);
+                    using (SmtpClient SMTPServer = new SmtpClient())
+                    {
+                        SMTPServer.Credentials = System.Net.CredentialCache.DefaultNetworkCredentials;
+                        SMTPServer.Send(mmMessage);
+                    }
                 }
                 catch (Exception ex)
                 {
                     // Send failures are logged and not rethrown. Failures while building the
                     // message still reach the caller.
                     LogErrorsBL.InsertErrorLog("Email failure", ex.Message + ": Stack Trace: " + ex.StackTrace);
+                }
+                finally
+                {
+                    // Disposing the message closes its view and the image files linked to it.
+                    mmMessage.Dispose();
                 }
             }
         }
