@@ -117,9 +117,11 @@ namespace BitLockerRecovery.Tests
             SiteClient admin = Search("MACHINE1", "localhost\\owner1");
             string today = DateTime.Today.ToString("yyyy-MM-dd");
             admin.Get("Admin/Reports.aspx");
+            Assert.Contains("Enter a valid start and end date.", admin.Click("Show Summary", "SummaryStartDate", "", "SummaryEndDate", today));
             Assert.Contains("<td>localhost\\admin1</td>", admin.Click("Show Summary", "SummaryStartDate", today, "SummaryEndDate", today));
             Assert.DoesNotContain("<td>localhost\\admin1</td>", admin.Click("Show Summary", "SummaryStartDate", "2000-01-01", "SummaryEndDate", "2000-01-02"));
             admin.Click("Detail");
+            Assert.Contains("Enter a valid start and end date.", admin.Click("Show Detail", "DetailStartDate", today, "DetailEndDate", "next week"));
             Assert.Contains("<td>localhost\\owner1</td>", admin.Click("Show Detail", "DetailStartDate", today, "DetailEndDate", today));
         }
     }

@@ -1,5 +1,6 @@
 <%@ Page Language="C#" MasterPageFile="~/AdminMain.master" Inherits="Microsoft.SOLVIREN.BitlockerRecovery.SS.Admin.Default" %>
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+    <asp:Label ID="lblMessage" runat="server" />
     <asp:MultiView ID="mvSearch" runat="server" ActiveViewIndex="0">
         <asp:View ID="vwSearch" runat="server">
             <asp:Label ID="Label7" runat="server" Text="Recovery key ID or machine name:" AssociatedControlID="SearchValue" />
@@ -7,7 +8,6 @@
             <asp:Label ID="Label8" runat="server" Text="Requested for (domain\alias):" AssociatedControlID="RequestedFor" />
             <asp:TextBox ID="RequestedFor" runat="server" />
             <asp:Button ID="btnSubmit" runat="server" Text="Search" ValidationGroup="valiAllValidations" OnClick="btnSubmit_OnClick" />
-            <asp:Label ID="lblMessage" runat="server" />
             <asp:RegularExpressionValidator ID="regexValideGUID" runat="server" ControlToValidate="SearchValue"
                 ValidationGroup="valiAllValidations" Display="None" ErrorMessage="Enter a recovery key ID or a machine name."
                 ValidationExpression="^[0-9A-Za-z\-]+$" />

@@ -6,6 +6,7 @@
             <asp:MenuItem Text="Detail" Value="1" />
         </Items>
     </asp:Menu>
+    <asp:Label ID="lblMessage" runat="server" EnableViewState="false" />
     <asp:MultiView ID="mvReports" runat="server" ActiveViewIndex="0">
         <asp:View ID="vwSummary" runat="server">
             <asp:Label ID="lblSummary" runat="server" Text="Summary report from" />

@@ -41,8 +41,11 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.SS.Admin
                         UserInfo = CommonBL.GetUserADData(strUserID);
                         DataSet ds = new DataSet();
                         ds = CommonBL.Search(strSearchValue, UserInfo.UserDomain + "\\" + UserInfo.UserAlias, strRequestedFor, 3);
-                        if (ds.Tables.Count > 0)
+                        if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                         {
+                            // Cleared before the rows, so that a row whose password fails to decrypt
+                            // leaves its message.
+                            lblMessage.Text = "";
                             foreach (DataRow dr in ds.Tables[0].Rows)
                             {
                                 try
@@ -59,7 +62,6 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.SS.Admin
                             this.Results.DataSource = ds;
                             this.Results.DataBind();
                             mvSearch.SetActiveView(vwResults);
-                            lblMessage.Text = "";
 
                         }
                         else

@@ -35,6 +35,11 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.SS.Admin
             DateTime date1, date2;
             bool r1 = DateTime.TryParse(SummaryStartDate.Text.ToString(), out date1);
             bool r2 = DateTime.TryParse(SummaryEndDate.Text.ToString(), out date2);
+            if (!r1 || !r2)
+            {
+                lblMessage.Text = "Enter a valid start and end date.";
+                return;
+            }
             dtSummary.Text = DateTime.Today.ToShortDateString();
             DataSet ds = new DataSet();
             ds = CommonBL.GetSummaryReport(date1, date2);
@@ -46,6 +51,11 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.SS.Admin
             DateTime date1, date2;
             bool r1 = DateTime.TryParse(DetailStartDate.Text.ToString(), out date1);
             bool r2 = DateTime.TryParse(DetailEndDate.Text.ToString(), out date2);
+            if (!r1 || !r2)
+            {
+                lblMessage.Text = "Enter a valid start and end date.";
+                return;
+            }
             dtDetail.Text = DateTime.Today.ToShortDateString();
             DataSet ds = new DataSet();
             ds = CommonBL.GetDetailReport(date1, date2);

@@ -4,6 +4,7 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.SS.Admin
     {
         protected global::System.Web.UI.WebControls.Menu Menu1;
         protected global::System.Web.UI.WebControls.MultiView mvReports;
+        protected global::System.Web.UI.WebControls.Label lblMessage;
         protected global::System.Web.UI.WebControls.View vwSummary;
         protected global::System.Web.UI.WebControls.Label lblSummary;
         protected global::System.Web.UI.WebControls.TextBox SummaryStartDate;
