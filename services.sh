@@ -22,7 +22,7 @@ if ! mariadb-admin --no-defaults -uroot --socket=$state/mysqld.sock ping >/dev/n
 fi
 if ! mariadb --no-defaults -uroot --socket=$state/mysqld.sock -e 'USE BitDB' 2>/dev/null; then
   mariadb --no-defaults -uroot --socket=$state/mysqld.sock -e 'CREATE DATABASE BitDB'
-  cat 004_MicrosoftSOLVIRENBitlockerRecove/sql/BitDBSQL.sql stubs/sample-records.sql | mariadb --no-defaults -uroot --socket=$state/mysqld.sock BitDB
+  cat Microsoft.SOLVIREN.BitlockerRecovery.DL/sql/BitDBSQL.sql stubs/sample-records.sql | mariadb --no-defaults -uroot --socket=$state/mysqld.sock BitDB
 fi
 
 # Active Directory stand-in: slapd on localhost:389 with the schema and sample users of stubs/ldap.

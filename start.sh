@@ -9,12 +9,12 @@ state=/var/tmp/bitlocker
   -keyout $state/site.key -out $state/site.crt 2>/dev/null
 if ! pgrep -f fastcgi-mono-server4.exe >/dev/null; then
   rm -f $state/fcgi.sock
-  (MONO_IOMAP=all fastcgi-mono-server4 /applications=/:$PWD/001_Microsoft/site /socket=unix /filename=$state/fcgi.sock \
+  (MONO_IOMAP=all fastcgi-mono-server4 /applications=/:$PWD/BitLockerRecoveryWeb/site /socket=unix /filename=$state/fcgi.sock \
      >$state/fastcgi.log 2>&1 &)
   for i in $(seq 30); do [ -S $state/fcgi.sock ] && break; sleep 1; done
   chmod 666 $state/fcgi.sock  # nginx's workers run as nobody
 fi
-ln -sfn $PWD/001_Microsoft/site $state/html
+ln -sfn $PWD/BitLockerRecoveryWeb/site $state/html
 [ -f $state/nginx.pid ] && kill -0 "$(cat $state/nginx.pid)" 2>/dev/null ||
   nginx -p $state/ -e $state/nginx-error.log -c $PWD/stubs/nginx.conf
 echo "The site: https://localhost:8443/ (sign in as localhost\\user1 or localhost\\admin1, password Passw0rd)"
