@@ -55,7 +55,7 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.BL
                 string LeftImageLoc = ConfigurationSettings.AppSettings["LeftEmailImage"];
                 string RightImageLoc = ConfigurationSettings.AppSettings["RightEmailImage"];
                 // A null encoding lets the framework pick the body charset.
-                AlternateView avHtml = AlternateView.CreateAlternateViewFromString(Message, (Encoding)null, "text/html");
+                AlternateView avHtml = AlternateView.CreateAlternateViewFromString(Message, null, "text/html");
                 if (File.Exists(InstallPath + LeftImageLoc))
                 {
                     LinkedResource Header = new LinkedResource(InstallPath + LeftImageLoc);

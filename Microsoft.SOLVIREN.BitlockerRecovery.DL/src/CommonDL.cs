@@ -227,21 +227,18 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.DL
         #region "Activity Report"
         /// <summary>
         /// Both bounds go to the procedure as DateTime, and the procedure decides whether EndDate
-        /// is inclusive. Convert.ToDateTime on a DateTime returns the same value.
+        /// is inclusive.
         /// </summary>
         public static DataSet GetSummaryReport(DateTime StartDate, DateTime EndDate)
         {
-            DateTime sStDate = Convert.ToDateTime(StartDate);
-            DateTime sEndDate = Convert.ToDateTime(EndDate);
-
             Database db = DatabaseFactory.CreateDatabase("BitDBSQL");
             string sCommand;
             DataSet dsReport;
 
             sCommand = "usp_GetActivitySummaryReport";
             DbCommand dbComm = db.GetStoredProcCommand(sCommand);
-            db.AddInParameter(dbComm, "@StartDate", DbType.DateTime, sStDate);
-            db.AddInParameter(dbComm, "@EndDate", DbType.DateTime, sEndDate);
+            db.AddInParameter(dbComm, "@StartDate", DbType.DateTime, StartDate);
+            db.AddInParameter(dbComm, "@EndDate", DbType.DateTime, EndDate);
             dsReport = db.ExecuteDataSet(dbComm);
             return dsReport;
         }
@@ -251,17 +248,14 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.DL
         /// </summary>
         public static DataSet GetDetailReport(DateTime StartDate, DateTime EndDate)
         {
-            DateTime sStDate = Convert.ToDateTime(StartDate);
-            DateTime sEndDate = Convert.ToDateTime(EndDate);
-
             Database db = DatabaseFactory.CreateDatabase("BitDBSQL");
             string sCommand;
             DataSet dsReport;
 
             sCommand = "usp_GetActivityDetailsReport";
             DbCommand dbComm = db.GetStoredProcCommand(sCommand);
-            db.AddInParameter(dbComm, "@StartDate", DbType.DateTime, sStDate);
-            db.AddInParameter(dbComm, "@EndDate", DbType.DateTime, sEndDate);
+            db.AddInParameter(dbComm, "@StartDate", DbType.DateTime, StartDate);
+            db.AddInParameter(dbComm, "@EndDate", DbType.DateTime, EndDate);
             dsReport = db.ExecuteDataSet(dbComm);
             return dsReport;
         }

@@ -67,12 +67,12 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.SS.Admin
             Page.Validate("vgEditEmail");
             if (Page.IsValid)
             {
-                int i = int.Parse(txtNotificationID.Text.ToString());
-                string f = txtFrom.Text.ToString();
-                string s = txtSubject.Text.ToString();
-                string m = Microsoft.Security.Application.AntiXss.GetSafeHtml(txtMessage.Text.ToString());
-                CommonBL.UpdateEmailTemplate(i, f, s, m);
-                ltPreview.Text = m;
+                int notificationID = int.Parse(txtNotificationID.Text.ToString());
+                string from = txtFrom.Text.ToString();
+                string subject = txtSubject.Text.ToString();
+                string message = Microsoft.Security.Application.AntiXss.GetSafeHtml(txtMessage.Text.ToString());
+                CommonBL.UpdateEmailTemplate(notificationID, from, subject, message);
+                ltPreview.Text = message;
             }
         }
 
@@ -112,9 +112,9 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.SS.Admin
                 Page.Validate("vgAddFAQ");
                 if (Page.IsValid)
                 {
-                    int i = 0;
+                    int sortOrder = 0;
                     TextBox txtNew = (TextBox)FAQEdit.FooterRow.FindControl("txtNewFAQ");
-                    CommonBL.InsertFAQ(i, AntiXss.GetSafeHtmlFragment(txtNew.Text));
+                    CommonBL.InsertFAQ(sortOrder, AntiXss.GetSafeHtmlFragment(txtNew.Text));
                     BindFAQDS();
                 }
             }
@@ -140,8 +140,8 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.SS.Admin
             {
                 int recordID = int.Parse(FAQEdit.DataKeys[e.RowIndex].Values[0].ToString()); ;
                 TextBox txtFAQ = (TextBox)FAQEdit.Rows[e.RowIndex].FindControl("txtEditFAQ");
-                int langID = 0;
-                CommonBL.UpdateFAQ(recordID, langID, AntiXss.GetSafeHtmlFragment(txtFAQ.Text));
+                int sortOrder = 0;
+                CommonBL.UpdateFAQ(recordID, sortOrder, AntiXss.GetSafeHtmlFragment(txtFAQ.Text));
                 FAQEdit.EditIndex = -1;
                 BindFAQDS();
             }
@@ -156,8 +156,8 @@ namespace Microsoft.SOLVIREN.BitlockerRecovery.SS.Admin
         }
         protected void LoadArchivalDays()
         {
-            string d = CommonBL.GetConfigValue("ArchivalDays");
-            txtDays.Text = d;
+            string days = CommonBL.GetConfigValue("ArchivalDays");
+            txtDays.Text = days;
             MultiView1.ActiveViewIndex = 2;
         }
 
